@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace DraveVo.Controls
+{    
+    public partial class CalendarFooter : DataTemplate
+    {
+        public CalendarFooter()
+        {
+            InitializeComponent();
+        }
+    }
+}

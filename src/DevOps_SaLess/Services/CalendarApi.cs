@@ -1,0 +1,32 @@
+using Newtonsoft.Json;
+using DraveVo.Models;
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+
+namespace DraveVo.Services
+{
+	public static class CalendarApi
+	{
+		internal static string UriService = "https://services.campus.example/v2/mobile/api/calendars/";
+
+		public static List<DBCalendarEvent> GetSchoolGoogleCalendar()
+		{
+			List<DBCalendarEvent> result = new List<DBCalendarEvent>();
+			var httpClient = new HttpClient();
+			try
+			{
+				result = JsonConvert.DeserializeObject<List<DBCalendarEvent>>(httpClient.GetStringAsync(UriService).Result);
+			}
+			catch (Exception e)
+			{
+				if (e.Message.IndexOf("Trust anchor for certification path not found.") != -1)
+				{
+					var http = UriService.Replace("https://", "http://");
+					result = JsonConvert.DeserializeObject<List<DBCalendarEvent>>(httpClient.GetStringAsync(http).Result);
+				}
+			}
+			return result;
+		}
+	}
+}

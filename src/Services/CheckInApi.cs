@@ -1,0 +1,35 @@
+using Newtonsoft.Json;
+using DraveVo.Models;
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+
+namespace DraveVo.Services
+{
+	public static class CheckInApi
+	{
+		internal static string UriService = "https://services.campus.example/v2/mobile/api/studentcheckedinviews/";
+
+		public static List<StudentCheckedInView> GetCheckedInData(DateTime selectMonth, string studentId)
+		{
+			var httpClient = new HttpClient();
+			string daate = selectMonth.ToString("yyyy-MM-dd");
+			var url = UriService + daate + "/" + studentId;
+			List<StudentCheckedInView> result = new List<StudentCheckedInView>();
+			try
+			{
+				result = JsonConvert.DeserializeObject <List<StudentCheckedInView>>(httpClient.GetStringAsync(url).Result);
+			}
+			catch (Exception e)
+			{
+				if (e.Message.IndexOf("Trust anchor for certification path not found.") != -1)
+				{
+					var http = UriService.Replace("https://", "http://");
+					result = JsonConvert.DeserializeObject<List<StudentCheckedInView>>(httpClient.GetStringAsync(url).Result);
+				}
+			}
+			return result;
+		}
+
+	}
+}
