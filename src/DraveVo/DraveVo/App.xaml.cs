@@ -125,9 +125,8 @@ namespace DraveVo
         private bool GetParentVirCard(string deviceID)
         {
             bool _isRegistered = false;
-            VirtualCardApi vCardClient = new VirtualCardApi();
 
-            var pCard = vCardClient.GetParentVirCards(deviceID);
+            var pCard = StudentInfoApi.GetStudents(deviceID);
             if (pCard != null)
             {
                 if (pCard.Count() > 0)

@@ -79,8 +79,7 @@ namespace DraveVo
         private bool GetParentVirCard(string deviceID)
         {
             bool registered = false;
-            VirtualCardApi drug = new VirtualCardApi();
-            List<ParentVirtualCard> list = drug.GetParentVirCards(deviceID);
+            List<ParentVirtualCard> list = StudentInfoApi.GetStudents(deviceID);
             if (list != null)
             {
                 if (list.Count() > 0)

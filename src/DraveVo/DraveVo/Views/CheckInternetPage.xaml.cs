@@ -3,14 +3,11 @@ using System.Threading;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Acr.UserDialogs;
-using Plugin.Badge.Abstractions;
 using Xamarin.Essentials;
 using static Acr.UserDialogs.UserDialogs;
 using DraveVo.ViewModels;
 using DraveVo.Models;
 using System.Diagnostics;
-using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace DraveVo.Views
 {

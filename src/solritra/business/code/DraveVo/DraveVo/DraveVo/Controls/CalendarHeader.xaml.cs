@@ -1,13 +1,11 @@
 using System.Resources;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DraveVo.Service;
+using DraveVo.Services;
 using System.IO.IsolatedStorage;
 using System.Net.Http;
 using Newtonsoft.Json;
-using DraveVo.Model;
-using static DraveVo.AppConstants;
-using DraveVo.Resource;
+using DraveVo.Models;
 using Com.OneSignal;
 
 namespace DraveVo.Controls

@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace DraveVo.Views
+{
+    public partial class TopUpPage : ContentPage
+    {
+        public TopUpPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
