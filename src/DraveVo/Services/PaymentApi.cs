@@ -38,7 +38,7 @@ namespace DraveVo.Services
             var card = new List<CardSummary>();
 
             HttpClient client = new HttpClient();
-            var requestUrl = "https://api.campus.example/v2/mobile/api/studentcardtransactions/summary/" + deviceId;
+            var requestUrl = UriService + "summary/" + deviceId;
 
             try
             {
