@@ -162,6 +162,7 @@ namespace Xamarin.Forms
                 SendDisappearing();
                 Pushed.Clear();
                 currentItem = value;
+                value.page = null; // a chosen item shows a new page from its template
                 SendAppearing();
             }
         }
@@ -175,7 +176,7 @@ namespace Xamarin.Forms
 
     public class ShellContent : Element
     {
-        Page page;
+        internal Page page;
         public string Title { get; set; }
         public DataTemplate ContentTemplate { get; set; }
         internal Page Page => page ?? (page = Adopt((Page)ContentTemplate.CreateContent()));

@@ -62,7 +62,7 @@ namespace Xamarin.Forms.Xaml
             var typeArguments = (string)e.Attribute(X + "TypeArguments");
             var type = typeArguments == null
                 ? TypeOf(e.Name)
-                : TypeOf(e.Name.Namespace + (e.Name.LocalName + "`1"))?.MakeGenericType(TypeOf(Qualified(e, typeArguments)));
+                : TypeOf(e.Name, "`1")?.MakeGenericType(TypeOf(Qualified(e, typeArguments)));
             if (type == null) throw new XamlParseException("Type " + e.Name + " not found");
             if (type == typeof(DataTemplate))
             {
@@ -189,15 +189,15 @@ namespace Xamarin.Forms.Xaml
             return colon < 0 ? e.GetDefaultNamespace() + name : e.GetNamespaceOfPrefix(name.Substring(0, colon)) + name.Substring(colon + 1);
         }
 
-        Type TypeOf(XName name)
+        Type TypeOf(XName name, string suffix = "")
         {
             var ns = name.NamespaceName;
-            if (name.Namespace == X) return Type.GetType("System." + name.LocalName);
-            if (ns == Forms) return typeof(Element).Assembly.GetType("Xamarin.Forms." + name.LocalName);
+            if (name.Namespace == X) return Type.GetType("System." + name.LocalName + suffix);
+            if (ns == Forms) return typeof(Element).Assembly.GetType("Xamarin.Forms." + name.LocalName + suffix);
             if (!ns.StartsWith("clr-namespace:")) return null;
             var parts = ns.Substring(14).Split(';');
             var assembly = parts.Length > 1 ? Assembly.Load(parts[1].Substring(parts[1].IndexOf('=') + 1)) : root.GetType().Assembly;
-            return assembly.GetType(parts[0] + "." + name.LocalName);
+            return assembly.GetType(parts[0] + "." + name.LocalName + suffix);
         }
     }
 }

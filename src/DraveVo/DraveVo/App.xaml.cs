@@ -20,6 +20,8 @@ namespace DraveVo
         {
             InitializeComponent();
 
+            DependencyService.Register<MockDataStore>();
+
             Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
 
             Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-US");

@@ -21,6 +21,7 @@ namespace DraveVo.Views
         }
         protected override void OnAppearing()
         {
+            (Application.Current as App).OnResumeHandler += Handle_OnResumeHandler;
             Device.BeginInvokeOnMainThread(async () =>
             {
                 if(DeviceInfo.Platform == DevicePlatform.Android)
@@ -54,6 +55,7 @@ namespace DraveVo.Views
 
         protected override void OnDisappearing()
         {
+            (Application.Current as App).OnResumeHandler -= Handle_OnResumeHandler;
             base.OnDisappearing();
         }
 

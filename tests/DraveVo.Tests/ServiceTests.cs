@@ -1,0 +1,29 @@
+using System.Linq;
+using System.Threading.Tasks;
+using DraveVo.Services;
+using Xunit;
+
+namespace DraveVo.Tests
+{
+    public class ServiceTests
+    {
+        public ServiceTests() => Campus.Start();
+
+        [Fact]
+        public async Task ConfigurationCallsAnswerTheCampusSettings()
+        {
+            var config = new ConfigDataApi();
+            Assert.Equal(5, await config.RequestMaxOTPperDay());
+            Assert.Equal("https://services.school.example/logo.png", await config.GetSchoolLogo());
+            Assert.Equal("https://www.campus.example/announcements", config.GetAnnounemetUrl());
+        }
+
+        [Fact]
+        public void StudentsComeOneCardPerStudentOfTheDeviceWithTheirCardStatus()
+        {
+            Assert.Equal(new[] { "S0001", "S0002" }, StudentInfoApi.GetStudents("demo-device-1").Select(s => s.StudentID));
+            Assert.Empty(StudentInfoApi.GetStudents("unknown-device"));
+            Assert.Equal("Blocked", StudentInfoApi.GetCardStatus("S0002").CardStatus);
+        }
+    }
+}
