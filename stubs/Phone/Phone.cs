@@ -35,8 +35,15 @@ public class Phone
         StudentInfoApi.UriCardStatusService = At(StudentInfoApi.UriCardStatusService);
     }
 
+    // A phone runs the app's background tasks at once; a small machine's thread pool would queue them.
+    static Phone() => ThreadPool.SetMinThreads(32, 32);
+
     // Waits until the app's background work has posted its results to the main thread, and runs them.
-    static void Settle() => Device.RunMainThread(TimeSpan.FromMilliseconds(500));
+    static void Settle()
+    {
+        do Device.RunMainThread(TimeSpan.FromMilliseconds(500));
+        while (ThreadPool.PendingWorkItemCount > 0);
+    }
 
     public Page CurrentPage => App.MainPage switch
     {

@@ -39,7 +39,7 @@ namespace DraveVo.Tests
             Console.SetOut(printed);
             try
             {
-                var last = commands.Select(phone.Do).Last();
+                var last = commands.Select(phone.Do).ToList().Last();
                 return printed + last;
             }
             finally
