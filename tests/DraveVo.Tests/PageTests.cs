@@ -16,6 +16,18 @@ namespace DraveVo.Tests
         }
 
         [Fact]
+        public void PagesOpenedOfflineAlertInsteadOfLoading()
+        {
+            var phone = Campus.Phone();
+            phone.Run("offline");
+            const string alert = "[alert] ไม่สามารถเชื่อมต่อได้: กรุณาเชื่อมต่อ 3G/4G หรือ WiFi จากนั้นลองใหม่อีกครั้ง [OK]";
+
+            Assert.StartsWith(alert, phone.Run("open การแจ้งเตือน"));
+            Assert.StartsWith(alert, phone.Run("open ติดต่อโรงเรียน"));
+            Assert.DoesNotContain("[browser]", phone.Run("tap เพิ่มเติม"));
+        }
+
+        [Fact]
         public void AnnouncementPageShowsTheConfiguredAddress()
         {
             Assert.EndsWith("web https://www.campus.example/announcements", Campus.Phone().Run("open ประชาสัมพันธ์"));
