@@ -1,7 +1,6 @@
 // Stand-in for Xamarin.Forms (not served here): the element tree, inherited BindingContext, bindings,
 // name scopes and the app-wide services that DraveVo calls. Plain: nothing is rendered or laid out.
 using System;
-using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
