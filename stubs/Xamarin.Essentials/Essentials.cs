@@ -41,12 +41,10 @@ namespace Xamarin.Essentials
         public EmailMessage(string subject, string body, params string[] to)
         {
             Subject = subject;
-            Body = body;
             To = to;
         }
 
         public string Subject { get; }
-        public string Body { get; }
         public string[] To { get; }
     }
 

@@ -199,20 +199,14 @@ namespace Xamarin.Forms
             {
                 var previous = currentItem;
                 currentItem = value;
-                if (!Equals(previous, value)) CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(previous, value));
+                if (!Equals(previous, value)) CurrentItemChanged?.Invoke(this, new CurrentItemChangedEventArgs(value));
             }
         }
     }
 
     public class CurrentItemChangedEventArgs : EventArgs
     {
-        public CurrentItemChangedEventArgs(object previousItem, object currentItem)
-        {
-            PreviousItem = previousItem;
-            CurrentItem = currentItem;
-        }
-
-        public object PreviousItem { get; }
+        public CurrentItemChangedEventArgs(object currentItem) { CurrentItem = currentItem; }
         public object CurrentItem { get; }
     }
 
