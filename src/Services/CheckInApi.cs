@@ -20,13 +20,8 @@ namespace DraveVo.Services
 			{
 				result = JsonConvert.DeserializeObject <List<StudentCheckedInView>>(httpClient.GetStringAsync(url).Result);
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				if (e.Message.IndexOf("Trust anchor for certification path not found.") != -1)
-				{
-					var http = UriService.Replace("https://", "http://");
-					result = JsonConvert.DeserializeObject<List<StudentCheckedInView>>(httpClient.GetStringAsync(url).Result);
-				}
 			}
 			return result;
 		}

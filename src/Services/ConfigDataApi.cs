@@ -18,13 +18,8 @@ namespace DraveVo.Services
 
 				response = await httpClient.GetStringAsync(url);
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				if (e.Message.IndexOf("Trust anchor for certification path not found.") != -1)
-				{
-					url = url.Replace("https://", "http://");
-					response = await httpClient.GetStringAsync(url);
-				}
 			}
 			return JsonConvert.DeserializeObject<int>(response);
 		}
@@ -38,13 +33,8 @@ namespace DraveVo.Services
 			{
 				response = await httpClient.GetStringAsync(url);
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				if (e.Message.IndexOf("Trust anchor for certification path not found.") != -1)
-				{
-					url = url.Replace("https://", "http://");
-					response = await httpClient.GetStringAsync(url);
-				}
 			}
 			return response;
 		}
@@ -59,20 +49,8 @@ namespace DraveVo.Services
 
 				urlString = httpClient.GetStringAsync(url).Result; ;
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				if (e.Message.IndexOf("Trust anchor for certification path not found.") != -1)
-				{
-					url = url.Replace("https://", "http://");
-					try
-					{
-						urlString = httpClient.GetStringAsync(url).Result;
-					}
-					catch
-					{
-						urlString = "";
-					}
-				}
 			}
 			return urlString;
 		}

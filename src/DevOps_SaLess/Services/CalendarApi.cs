@@ -18,13 +18,8 @@ namespace DraveVo.Services
 			{
 				result = JsonConvert.DeserializeObject<List<DBCalendarEvent>>(httpClient.GetStringAsync(UriService).Result);
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				if (e.Message.IndexOf("Trust anchor for certification path not found.") != -1)
-				{
-					var http = UriService.Replace("https://", "http://");
-					result = JsonConvert.DeserializeObject<List<DBCalendarEvent>>(httpClient.GetStringAsync(http).Result);
-				}
 			}
 			return result;
 		}

@@ -49,19 +49,8 @@ namespace DraveVo.Services
                     card = response.GroupBy(g => g.StudentID).Select(s => s.First()).ToList();
                 }
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                if (exception.Message.IndexOf("Trust anchor for certification path not found.") != -1)
-                {
-                    requestUrl = requestUrl.Replace("https://", "http://");
-
-                    var response = JsonConvert.DeserializeObject<List<CardSummary>>(await client.GetStringAsync(requestUrl));
-
-                    if (response != null)
-                    {
-                        card = response.GroupBy(g => g.StudentID).Select(s => s.First()).ToList();
-                    }
-                }
             }
 
             return card;

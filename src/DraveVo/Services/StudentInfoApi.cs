@@ -27,20 +27,8 @@ namespace DraveVo.Services
                     students = response.GroupBy(p => p.StudentID).Select(g => g.First()).ToList();
                 }
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                if (exception.Message.IndexOf("Trust anchor for certification path not found.") != -1)
-                {
-                    requestUrl = requestUrl.Replace("https://", "http://");
-
-                    var response = JsonConvert.DeserializeObject<List<ParentVirtualCard>>(client.GetStringAsync(requestUrl).Result);
-
-                    if (response != null)
-                    {
-                        students = response.GroupBy(p => p.StudentID).Select(g => g.First()).ToList();
-                    }
-
-                }
             }
 
             return students;
@@ -63,19 +51,8 @@ namespace DraveVo.Services
                     card = response.FirstOrDefault();
                 }
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                if (exception.Message.IndexOf("Trust anchor for certification path not found.") != -1)
-                {
-                    requestUrl = requestUrl.Replace("https://", "http://");
-
-                    var response = JsonConvert.DeserializeObject<List<StudentCardStatus>>(client.GetStringAsync(requestUrl).Result);
-
-                    if (response != null)
-                    {
-                        card = response.FirstOrDefault();
-                    }
-                }
             }
 
             return card;
