@@ -26,7 +26,7 @@ namespace DraveVo.Views
             if (Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet)
             {
                 var conv = e.CurrentItem as Models.ParentVirtualCard;
-                var studentId = conv.StudentID;
+                var studentId = conv?.StudentID;
                 // SET CURRENT ID TO VM
                 vm.CurrentStudentId = studentId;
                 // GET DATA

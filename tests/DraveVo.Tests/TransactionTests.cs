@@ -1,3 +1,8 @@
+using System.Linq;
+using DraveVo.Services;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting;
 using Xunit;
 
 namespace DraveVo.Tests
@@ -28,6 +33,29 @@ namespace DraveVo.Tests
 
             Assert.EndsWith("ไม่มีรายการใช้จ่ายล่าสุด", screen);
             Assert.DoesNotContain("รายการวันที่", screen);
+        }
+
+        [Fact]
+        public void FailedOrEmptyAnswerShowsTheMessageNotTheLastStudentsSpending()
+        {
+            var phone = Campus.Phone();
+            phone.Run("open การใช้บัตร");
+            var campus = PaymentApi.UriService;
+            using var nullServer = WebApplication.Create();
+            nullServer.Urls.Add("http://127.0.0.1:0");
+            nullServer.MapGet("{**path}", () => Results.Text("null"));
+            nullServer.Start();
+            try
+            {
+                PaymentApi.UriService = "http://127.0.0.1:1/";
+                Assert.EndsWith("ไม่มีรายการใช้จ่ายล่าสุด", phone.Run("swipe 2"));
+                PaymentApi.UriService = nullServer.Urls.First() + "/";
+                Assert.EndsWith("ไม่มีรายการใช้จ่ายล่าสุด", phone.Run("swipe 1"));
+            }
+            finally
+            {
+                PaymentApi.UriService = campus;
+            }
         }
     }
 }

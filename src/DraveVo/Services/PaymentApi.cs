@@ -21,14 +21,9 @@ namespace DraveVo.Services
             {
                 TransactionsData = JsonConvert.DeserializeObject<List<TransactionDetails>>(await client.GetStringAsync(requestUrl));
             }
-            catch (Exception exception)
+            catch (Exception)
             {
-                if (exception.Message.IndexOf("Trust anchor for certification path not found.") != -1)
-                {
-                    requestUrl = requestUrl.Replace("https://", "http://");
-
-                    TransactionsData = JsonConvert.DeserializeObject<List<TransactionDetails>>(await client.GetStringAsync(requestUrl));
-                }
+                TransactionsData = new List<TransactionDetails>();
             }
 
             return TransactionsData;

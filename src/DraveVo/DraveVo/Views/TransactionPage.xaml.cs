@@ -120,7 +120,7 @@ namespace DraveVo.Views
         {
             TransactionViewModel data = null;
 
-            Task.Run(async () =>
+            var load = Task.Run(async () =>
             {
                 var viewModel = new TransactionViewModel();
                 data = await viewModel.LoadData(studentID);
@@ -131,7 +131,7 @@ namespace DraveVo.Views
                 {
                     ListViewTrans.BindingContext = data;
 
-                    if (data.TransactionGroups.Count > 0)
+                    if (data?.TransactionGroups.Count > 0)
                     {
                         ListViewTrans.BindingContext = data;
                         ListViewTrans.IsVisible = true;
@@ -152,7 +152,7 @@ namespace DraveVo.Views
 
             if (this.isFirstLoad)
             {
-                while (data == null) { }
+                while (data == null && !load.IsCompleted) { }
             }
 
             this.isFirstLoad = false;
