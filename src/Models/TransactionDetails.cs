@@ -17,6 +17,6 @@ namespace DraveVo.Models
 		public string AmountColor { get; set; }
 		public string ProductNameStr { get; set; }
 		public decimal ProductAmount { get; set; }
-		public ObservableCollection<TransactionDetails> SaleDetals { get; set; }
+		public ObservableCollection<TransactionDetails> SaleDetails { get; set; }
 	}
 }

@@ -13,8 +13,8 @@ namespace DraveVo.Services
 		public static List<StudentCheckedInView> GetCheckedInData(DateTime selectMonth, string studentId)
 		{
 			var httpClient = new HttpClient();
-			string daate = selectMonth.ToString("yyyy-MM-dd");
-			var url = UriService + daate + "/" + studentId;
+			string date = selectMonth.ToString("yyyy-MM-dd");
+			var url = UriService + date + "/" + studentId;
 			List<StudentCheckedInView> result = new List<StudentCheckedInView>();
 			try
 			{

@@ -39,7 +39,7 @@ namespace DraveVo.Services
 			return response;
 		}
 
-		public string GetAnnounemetUrl()
+		public string GetAnnouncementUrl()
 		{
 			var urlString = "";
 			var httpClient = new HttpClient();

@@ -72,11 +72,11 @@ namespace DraveVo.Services
 
                 if (query.Count > 0)
                 {
-                    item.SaleDetals = new System.Collections.ObjectModel.ObservableCollection<TransactionDetails>(query);
+                    item.SaleDetails = new System.Collections.ObjectModel.ObservableCollection<TransactionDetails>(query);
                 }
                 else
                 {
-                    item.SaleDetals = null;
+                    item.SaleDetails = null;
                 }
             });
 

@@ -16,7 +16,7 @@ namespace DraveVo.Views
         {
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
-                Browser1.Source = new ConfigDataApi().GetAnnounemetUrl();
+                Browser1.Source = new ConfigDataApi().GetAnnouncementUrl();
             }
             else
             {

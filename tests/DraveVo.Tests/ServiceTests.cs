@@ -15,7 +15,7 @@ namespace DraveVo.Tests
             var config = new ConfigDataApi();
             Assert.Equal(5, await config.RequestMaxOTPperDay());
             Assert.Equal("https://services.school.example/logo.png", await config.GetSchoolLogo());
-            Assert.Equal("https://www.campus.example/announcements", config.GetAnnounemetUrl());
+            Assert.Equal("https://www.campus.example/announcements", config.GetAnnouncementUrl());
         }
 
         [Fact]
