@@ -43,7 +43,7 @@ namespace DraveVo
                 var deviceID = Preferences.Get("device_id", "");
                 bool isRegistered = Preferences.Get("registered", false);
 
-                if (GetParentVirCard(deviceID)&(isRegistered))
+                if (GetParentVirCard(deviceID) & isRegistered)
                 {
                     MainPage = new AppShell();
                 }

@@ -47,7 +47,7 @@ namespace DraveVo.Services
 			try
 			{
 
-				urlString = httpClient.GetStringAsync(url).Result; ;
+				urlString = httpClient.GetStringAsync(url).Result;
 			}
 			catch (Exception)
 			{

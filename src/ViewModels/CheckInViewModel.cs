@@ -49,14 +49,12 @@ namespace DraveVo.ViewModels
 
 		public List<ParentVirtualCard> GetStudents(string deviceId)
 		{
-			var student = StudentInfoApi.GetStudents(deviceId);
-			return student;
+			return StudentInfoApi.GetStudents(deviceId);
 		}
 
 		public List<StudentCheckedInView> GetCheckedInData(DateTime dateTimeCurrentMonth,string studentId)
 		{
-			var checkedIn = CheckInApi.GetCheckedInData(dateTimeCurrentMonth, studentId);
-			return checkedIn;
+			return CheckInApi.GetCheckedInData(dateTimeCurrentMonth, studentId);
 		}
 
 		public EventCollection SetUpCalendarEvents(DateTime dt, string studentId)

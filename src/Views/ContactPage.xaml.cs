@@ -47,7 +47,7 @@ namespace DraveVo.Views
 
         void TapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)
         {
-            PhoneDialer.Open(((sender as Label).FormattedText).ToString().Replace("โทรศัพท์", "").Trim());
+            PhoneDialer.Open((sender as Label).FormattedText.ToString().Replace("โทรศัพท์", "").Trim());
         }
 
         void EmailTapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)

@@ -23,7 +23,7 @@ namespace DraveVo.Views
         {
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
-                var layout = (sender as StackLayout);
+                var layout = sender as StackLayout;
                 string notifyID = layout.FindByName<Label>("NotifyID").Text;
                 await Navigation.PushAsync(new ItemDetailPage(notifyID));
             }
@@ -46,8 +46,7 @@ namespace DraveVo.Views
 
         private List<ParentVirtualCard> GetStudents(string deviceId)
         {
-            var list = StudentInfoApi.GetStudents(deviceId);
-            return list;
+            return StudentInfoApi.GetStudents(deviceId);
         }
 
         private void GetData()

@@ -18,8 +18,7 @@ namespace DraveVo.Views
 
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
-                var url = ("http://savings.example/");
-                Browser1.Source = url;
+                Browser1.Source = "http://savings.example/";
             }
             else
             {

@@ -64,7 +64,7 @@ namespace DraveVo.Views
                 }
                 else
                 {
-                    var data = (e.CurrentItem as CardSummary);
+                    var data = e.CurrentItem as CardSummary;
 
                     if (data != null)
                     {
@@ -160,10 +160,10 @@ namespace DraveVo.Views
 
         public async Task<List<CardSummary>> GetCardSummary(string deviceId)
         {
-            return await Task.Run((() =>
+            return await Task.Run(() =>
             {
                 return PaymentApi.GetCardSummary(deviceId);
-            }));
+            });
         }
     }
 }
