@@ -21,6 +21,10 @@ namespace DraveVo.Services
 			catch (Exception)
 			{
 			}
+			finally
+			{
+				httpClient.Dispose();
+			}
 			return result;
 		}
 	}

@@ -23,6 +23,10 @@ namespace DraveVo.Services
 			catch (Exception)
 			{
 			}
+			finally
+			{
+				httpClient.Dispose();
+			}
 			return result;
 		}
 

@@ -21,6 +21,10 @@ namespace DraveVo.Services
 			catch (Exception)
 			{
 			}
+			finally
+			{
+				httpClient.Dispose();
+			}
 			return JsonConvert.DeserializeObject<int>(response);
 		}
 
@@ -35,6 +39,10 @@ namespace DraveVo.Services
 			}
 			catch (Exception)
 			{
+			}
+			finally
+			{
+				httpClient.Dispose();
 			}
 			return response;
 		}
@@ -51,6 +59,10 @@ namespace DraveVo.Services
 			}
 			catch (Exception)
 			{
+			}
+			finally
+			{
+				httpClient.Dispose();
 			}
 			return urlString;
 		}

@@ -11,23 +11,29 @@ namespace DraveVo.Services
 		internal static string UriService = "https://services.campus.example/v2/mobile/api/pushnotifications/";
 		public static List<PushNotificationView> GetPushNotifications(string deviceID)
 		{
-			var httpClient = new HttpClient();
-			var url = UriService + deviceID;
+			using (var httpClient = new HttpClient())
+			{
+				var url = UriService + deviceID;
 
-			return JsonConvert.DeserializeObject<List<PushNotificationView>>(httpClient.GetStringAsync(url).Result);
+				return JsonConvert.DeserializeObject<List<PushNotificationView>>(httpClient.GetStringAsync(url).Result);
+			}
 		}
 
 		public static PushNotificationView SetHasRead(string notifyID)
 		{
 			PushNotificationView result = null;
-			var httpClient = new HttpClient();
-			var uri = UriService + notifyID;
-			var json = JsonConvert.SerializeObject(notifyID);
-			var httpContent = new StringContent(json, Encoding.UTF8, "application/json");
-			var response = httpClient.PostAsync(uri, httpContent).Result;
-			if (response.IsSuccessStatusCode)
+			using (var httpClient = new HttpClient())
 			{
-				result = JsonConvert.DeserializeObject<PushNotificationView>(response.Content.ReadAsStringAsync().Result);
+				var uri = UriService + notifyID;
+				var json = JsonConvert.SerializeObject(notifyID);
+				var httpContent = new StringContent(json, Encoding.UTF8, "application/json");
+				using (var response = httpClient.PostAsync(uri, httpContent).Result)
+				{
+					if (response.IsSuccessStatusCode)
+					{
+						result = JsonConvert.DeserializeObject<PushNotificationView>(response.Content.ReadAsStringAsync().Result);
+					}
+				}
 			}
 			return result;
 		}

@@ -25,6 +25,10 @@ namespace DraveVo.Services
             {
                 TransactionsData = new List<TransactionDetails>();
             }
+            finally
+            {
+                client.Dispose();
+            }
 
             return TransactionsData;
         }
@@ -46,6 +50,10 @@ namespace DraveVo.Services
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                client.Dispose();
             }
 
             return card;

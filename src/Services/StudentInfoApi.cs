@@ -30,6 +30,10 @@ namespace DraveVo.Services
             catch (Exception)
             {
             }
+            finally
+            {
+                client.Dispose();
+            }
 
             return students;
         }
@@ -53,6 +57,10 @@ namespace DraveVo.Services
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                client.Dispose();
             }
 
             return card;

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using DraveVo.Services;
 using Xunit;
@@ -24,6 +26,27 @@ namespace DraveVo.Tests
             Assert.Equal(new[] { "S0001", "S0002" }, StudentInfoApi.GetStudents("demo-device-1").Select(s => s.StudentID));
             Assert.Empty(StudentInfoApi.GetStudents("unknown-device"));
             Assert.Equal("Blocked", StudentInfoApi.GetCardStatus("S0002").CardStatus);
+        }
+
+        [Fact]
+        public async Task EveryServiceCallClosesItsConnection()
+        {
+            CalendarApi.GetSchoolGoogleCalendar();
+            NotificationApi.GetPushNotifications("demo-device-1");
+            NotificationApi.SetHasRead("102");
+            var config = new ConfigDataApi();
+            await config.RequestMaxOTPperDay();
+            await config.GetSchoolLogo();
+            config.GetAnnouncementUrl();
+            CheckInApi.GetCheckedInData(DateTime.Today, "S0001");
+            await PaymentApi.LoadTransactionData("S0001");
+            await PaymentApi.GetCardSummary("demo-device-1");
+            StudentInfoApi.GetStudents("demo-device-1");
+            StudentInfoApi.GetCardStatus("S0001");
+
+            var port = new Uri(CalendarApi.UriService).Port;
+            Assert.DoesNotContain(IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections(),
+                c => c.RemoteEndPoint.Port == port && c.State == TcpState.Established);
         }
     }
 }
