@@ -20,6 +20,7 @@ namespace DraveVo.Services
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 			finally
 			{

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net.Http;
 using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using DraveVo.Services;
@@ -18,6 +19,17 @@ namespace DraveVo.Tests
             Assert.Equal(5, await config.RequestMaxOTPperDay());
             Assert.Equal("https://services.school.example/logo.png", await config.GetSchoolLogo());
             Assert.Equal("https://www.campus.example/announcements", config.GetAnnouncementUrl());
+
+            var campus = ConfigDataApi.UriService;
+            ConfigDataApi.UriService = "http://127.0.0.1:9/v2/mobile/api/configurations/";
+            try
+            {
+                await Assert.ThrowsAsync<HttpRequestException>(config.RequestMaxOTPperDay);
+            }
+            finally
+            {
+                ConfigDataApi.UriService = campus;
+            }
         }
 
         [Fact]
